@@ -12,6 +12,6 @@ public class UITestAds : MonoBehaviour
     public void OnClick()
     {
         // Opens the mediation test suite.
-        LabCave.Bridge.showMediationTestSuiteHeyzapAds();
+        AlleTro.Bridge.showMediationTestSuiteHeyzapAds();
     }
 }

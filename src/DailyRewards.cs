@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// A reward waits when none was claimed today.
+/// </summary>
+public class DailyRewards : MonoBehaviour
+{
+	public static DailyRewards instance;
+	public const string rewardDayKey = "DailyRewardDay";
+
+	public int rewardCoins = 100;
+	public int availableReward;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	public void CheckRewards()
+	{
+		availableReward = PlayerPrefs.GetString(rewardDayKey) == DateTime.Today.ToString("yyyy-MM-dd") ? 0 : rewardCoins;
+	}
+}

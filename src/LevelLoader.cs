@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the level being raced.
+/// </summary>
+public class LevelLoader : MonoBehaviour
+{
+	public static LevelLoader instance;
+
+	public int level = 1;
+
+	void Awake()
+	{
+		instance = this;
+	}
+}
