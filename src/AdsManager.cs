@@ -224,7 +224,7 @@ public class AdsManager : MonoBehaviour
                 firstAd = false;
             }
             showingAd = false;
-            if (!Database.LoadSound())
+            if (Database.LoadSound())
             {
                 EventManager.OnUnpauseAudioListener();
             }
@@ -241,7 +241,7 @@ public class AdsManager : MonoBehaviour
                 firstAd = false;
             }
             showingAd = false;
-            if (!Database.LoadSound())
+            if (Database.LoadSound())
             {
                 EventManager.OnUnpauseAudioListener();
             }
@@ -257,7 +257,7 @@ public class AdsManager : MonoBehaviour
         }
         else if (state.Equals("audio_finished"))
         {
-            if (!Database.LoadSound())
+            if (Database.LoadSound())
             {
                 EventManager.OnUnpauseAudioListener();
             }
@@ -278,7 +278,7 @@ public class AdsManager : MonoBehaviour
         }
         else if (state.Equals("hide"))
         {
-            if (!Database.LoadSound())
+            if (Database.LoadSound())
             {
                 EventManager.OnUnpauseAudioListener();
             }
@@ -294,7 +294,7 @@ public class AdsManager : MonoBehaviour
             Time.timeScale = 1f;
             Debug.Log("INCENTIVIZED AD FAILED!!!!!!");
             AlleTro.Bridge.showMessage("Video not available", "Oops, sorry but we are out of videos. Please try again later.");
-            if (!Database.LoadSound())
+            if (Database.LoadSound())
             {
                 EventManager.OnUnpauseAudioListener();
             }
@@ -309,7 +309,7 @@ public class AdsManager : MonoBehaviour
         }
         else if (state.Equals("audio_finished"))
         {
-            if (!Database.LoadSound())
+            if (Database.LoadSound())
             {
                 EventManager.OnUnpauseAudioListener();
             }
@@ -319,7 +319,7 @@ public class AdsManager : MonoBehaviour
             // The user has watched the entire video and should be given their reward.             
             AlleTro.Bridge.logEventGoogleAnalytics("Ads", "Show Rewarded", tag + (Database.IsFTUE() ? "_ftue" : string.Empty), null);
             Time.timeScale = 1f;
-            if (!Database.LoadSound())
+            if (Database.LoadSound())
             {
                 EventManager.OnUnpauseAudioListener();
             }
@@ -330,7 +330,7 @@ public class AdsManager : MonoBehaviour
         {
             // The user did not view the entire video and should not be rewarded.
             Time.timeScale = 1f;
-            if (!Database.LoadSound())
+            if (Database.LoadSound())
             {
                 EventManager.OnUnpauseAudioListener();
             }

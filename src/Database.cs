@@ -10,6 +10,7 @@ public class Database : MonoBehaviour
 	public static bool Buying = false;
 
 	private static bool showingLeaderboard;
+	private static DateTime timeCounted;
 
 	// Use this for initialization
 	void Awake()
@@ -74,9 +75,13 @@ public class Database : MonoBehaviour
 
 	public static void UpdateTimePlaying()
 	{
-		// Seconds is only the seconds part of the span, 0 to 59: 2 minutes 5 seconds adds 5, not
-		// 125.
-		int secondsPlayed = (DateTime.Now - AppEventHandler.InitDate).Seconds;
+		// Counts the whole seconds since the last count, or since the launch.
+		if (timeCounted < AppEventHandler.InitDate)
+		{
+			timeCounted = AppEventHandler.InitDate;
+		}
+		int secondsPlayed = (int)(DateTime.Now - timeCounted).TotalSeconds;
+		timeCounted = timeCounted.AddSeconds(secondsPlayed);
 
 		if(!PlayerPrefs.HasKey("time_playing"))
 		{

@@ -22,7 +22,7 @@ public class UITestLevels : MonoBehaviour
 
         // go trough all levels and open them
         var maxchild = levelsParent.GetComponentsInChildren<UILevel>().Length;
-        for (int i = 0; i <= maxchild; i++)
+        for (int i = 0; i < maxchild; i++)
         {
             // get game object on level map
             var child = levelsParent.transform.GetChild(i).gameObject;
@@ -41,6 +41,6 @@ public class UITestLevels : MonoBehaviour
         }
 
 		// push active one into closed case. so force replay.
-        levelsParent.transform.GetChild(maxchild).gameObject.GetComponent<UILevel>().TestMakeCurrent();
+        levelsParent.transform.GetChild(maxchild - 1).gameObject.GetComponent<UILevel>().TestMakeCurrent();
     }
 }
