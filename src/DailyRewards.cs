@@ -9,6 +9,9 @@ public class DailyRewards : MonoBehaviour
 	public static DailyRewards instance;
 	public const string rewardDayKey = "DailyRewardDay";
 
+	/// <summary>Today as the reward day is stored.</summary>
+	public static string Today { get { return DateTime.Today.ToString("yyyy-MM-dd"); } }
+
 	public int rewardCoins = 100;
 	public int availableReward;
 
@@ -19,6 +22,6 @@ public class DailyRewards : MonoBehaviour
 
 	public void CheckRewards()
 	{
-		availableReward = PlayerPrefs.GetString(rewardDayKey) == DateTime.Today.ToString("yyyy-MM-dd") ? 0 : rewardCoins;
+		availableReward = PlayerPrefs.GetString(rewardDayKey) == Today ? 0 : rewardCoins;
 	}
 }

@@ -20,7 +20,7 @@ public class MapScene : MonoBehaviour
 	{
 		GameData.instance.SavePlayerCoin(GameData.instance.playerCoin + DailyRewards.instance.availableReward, "DailyReward");
 		DailyRewards.instance.availableReward = 0;
-		PlayerPrefs.SetString(DailyRewards.rewardDayKey, DateTime.Today.ToString("yyyy-MM-dd"));
+		PlayerPrefs.SetString(DailyRewards.rewardDayKey, DailyRewards.Today);
 		PlayerPrefs.Save();
 		UpdateCoinAmountLabel();
 	}
