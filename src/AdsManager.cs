@@ -48,7 +48,7 @@ public class AdsManager : MonoBehaviour
             AlleTro.Bridge.fetchHZInterstitialAd("main-menu");
             AlleTro.Bridge.fetchHZInterstitialAd("score-menu");
 
-            admobAds = AlleTro.AdMobAds.Create(AdsManagerData.Instance.android_admobPremiumAdUnit);
+            admobAds = AlleTro.AdMobAds.Create(Application.platform == RuntimePlatform.IPhonePlayer ? AdsManagerData.Instance.iOS_admobPremiumAdUnit : AdsManagerData.Instance.android_admobPremiumAdUnit);
             admobAds.OnAdClosed += HandleOnAdClosed;
             admobAds.OnAdFailedToLoad += HandleOnAdFailedLoaded;
             admobAds.OnAdOpening += HandleOnAdOpened;
@@ -229,7 +229,7 @@ public class AdsManager : MonoBehaviour
                 EventManager.OnUnpauseAudioListener();
             }
             AlleTro.Bridge.fetchHZInterstitialAd("main-menu");
-            AlleTro.Bridge.fetchHZInterstitialAd("win-menu");
+            AlleTro.Bridge.fetchHZInterstitialAd("score-menu");
             AlleTro.Bridge.fetchHZInterstitialAd("lose-menu");
             Time.timeScale = 1f;
             Reports.BreadCrumbsReport.Log(string.Format("ADS - Interstitial ad hided"));
