@@ -57,9 +57,8 @@ public static class AN_SocialSharingProxy
 {
 	public static void InstagramPostImage(string encodedMedia, string message)
 	{
-		byte[] signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
 		var media = new byte[encodedMedia.Length];
-		bool isPng = Convert.TryFromBase64String(encodedMedia, media, out int length) && length >= 8 && media.AsSpan(0, 8).SequenceEqual(signature);
+		bool isPng = Convert.TryFromBase64String(encodedMedia, media, out int length) && media.AsSpan(0, length).StartsWith(Texture2D.pngSignature);
 		Console.WriteLine("Instagram: " + length + " bytes, no Instagram app");
 		GameObject.Find("AndroidInstagramManager").SendMessage("OnPostFailed", isPng ? "1" : "2");
 	}

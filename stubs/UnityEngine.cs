@@ -385,6 +385,9 @@ namespace UnityEngine
 
 	public class Texture2D : Object
 	{
+		/// <summary>The first bytes of every PNG file.</summary>
+		internal static readonly byte[] pngSignature = { 137, 80, 78, 71, 13, 10, 26, 10 };
+
 		private int width;
 		private int height;
 
@@ -409,7 +412,7 @@ namespace UnityEngine
 			}
 			header.Write(new byte[] { 8, 6, 0, 0, 0 });
 			var png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+			png.Write(pngSignature);
 			WriteChunk(png, "IHDR", header.ToArray());
 			WriteChunk(png, "IDAT", pixels.ToArray());
 			WriteChunk(png, "IEND", new byte[0]);
