@@ -166,7 +166,7 @@ public class AdsManager : MonoBehaviour
     {
         AlleTro.Bridge.logEventGoogleAnalytics("Ads", "Show Static", "main-menu" + (Database.IsFTUE() ? "_ftue" : string.Empty), null);
         admobAds.showAdmobAd();
-        Reports.BreadCrumbsReport.Log(string.Format("ADS - Show Admob Premium Ad"));
+        Reports.BreadCrumbsReport.Log("ADS - Show Admob Premium Ad");
     }
 
 	private void OnApplicationDidBecomeActive()
@@ -185,7 +185,7 @@ public class AdsManager : MonoBehaviour
         if (AlleTro.Bridge.isAvailableHZIncentivizedAd(id))
         {
             AlleTro.Bridge.showHZIncentivizedAd(id);
-            Reports.BreadCrumbsReport.Log(string.Format("ADS - Show Incentivized Ad"));
+            Reports.BreadCrumbsReport.Log("ADS - Show Incentivized Ad");
         }
         else
         {
@@ -232,7 +232,7 @@ public class AdsManager : MonoBehaviour
             AlleTro.Bridge.fetchHZInterstitialAd("score-menu");
             AlleTro.Bridge.fetchHZInterstitialAd("lose-menu");
             Time.timeScale = 1f;
-            Reports.BreadCrumbsReport.Log(string.Format("ADS - Interstitial ad hided"));
+            Reports.BreadCrumbsReport.Log("ADS - Interstitial ad hided");
         }
         else if (state.Equals("failed"))
         {
@@ -246,7 +246,7 @@ public class AdsManager : MonoBehaviour
                 EventManager.OnUnpauseAudioListener();
             }
             Time.timeScale = 1f;
-            Reports.BreadCrumbsReport.Log(string.Format("ADS - Interstitial ad failed"));
+            Reports.BreadCrumbsReport.Log("ADS - Interstitial ad failed");
         }
         else if (state.Equals("audio_starting"))
         {
@@ -286,7 +286,7 @@ public class AdsManager : MonoBehaviour
             AlleTro.Bridge.fetchHZIncentivizedAd("freecoins");
             showingAd = false;
             Time.timeScale = 1f;
-            Reports.BreadCrumbsReport.Log(string.Format("ADS - Incentivized ad hided"));
+            Reports.BreadCrumbsReport.Log("ADS - Incentivized ad hided");
         }
         else if (state.Equals("failed"))
         {
@@ -298,7 +298,7 @@ public class AdsManager : MonoBehaviour
             {
                 EventManager.OnUnpauseAudioListener();
             }
-            Reports.BreadCrumbsReport.Log(string.Format("ADS - Incentivized ad failed"));
+            Reports.BreadCrumbsReport.Log("ADS - Incentivized ad failed");
         }
         else if (state.Equals("audio_starting"))
         {
@@ -324,7 +324,7 @@ public class AdsManager : MonoBehaviour
                 EventManager.OnUnpauseAudioListener();
             }
             EventManager.OnWatchVideoCoins();
-            Reports.BreadCrumbsReport.Log(string.Format("ADS - Incentivized ad conpleted"));
+            Reports.BreadCrumbsReport.Log("ADS - Incentivized ad conpleted");
         }
         else if (state.Equals("incentivized_result_incomplete"))
         {
@@ -334,7 +334,7 @@ public class AdsManager : MonoBehaviour
             {
                 EventManager.OnUnpauseAudioListener();
             }
-            Reports.BreadCrumbsReport.Log(string.Format("ADS - Incentivized ad incomplete"));
+            Reports.BreadCrumbsReport.Log("ADS - Incentivized ad incomplete");
         }
     }
 }
