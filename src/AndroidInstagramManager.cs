@@ -26,9 +26,9 @@ public class AndroidInstagramManager : Singleton<AndroidInstagramManager> {
 	/// <param name="message">Message.</param>
 	public void Share(Texture2D texture,string message) {
 
-		byte[] val = texture.EncodeToPNG();
-		string str = System.Convert.ToBase64String(val); 
-		AN_SocialSharingProxy.InstagramPostImage (str, message);
+		byte[] pngBytes = texture.EncodeToPNG();
+		string base64Image = System.Convert.ToBase64String(pngBytes); 
+		AN_SocialSharingProxy.InstagramPostImage (base64Image, message);
 	}
 
 
