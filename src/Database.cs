@@ -32,7 +32,7 @@ public class Database : MonoBehaviour
 	public static bool LoadSound()
 	{
 		// Missing key reads as 1, so sound defaults to on; any nonzero value means on.
-		return ((PlayerPrefs.GetInt("music_on",1) == 0) ? false : true);
+		return PlayerPrefs.GetInt("music_on",1) != 0;
 	}
 
 	public static void SaveToDisk()
